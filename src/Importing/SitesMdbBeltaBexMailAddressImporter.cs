@@ -8,7 +8,7 @@ namespace EmailAddressImporter.Importing
     /// Adds addresses to the EMAIL_ADDRESSES table of an Access file, one INSERT per address, with
     /// no transaction around them.
     /// </summary>
-    public class SitesMdbBeltaBexMailAddressImporter
+    public class SitesMdbBeltaBexMailAddressImporter : IBeltaBexMailAddressImporter
     {
         public SitesMdbBeltaBexMailAddressImporter(string sitesFilePath)
         {

@@ -5,7 +5,7 @@ using System.Text;
 
 namespace EmailAddressImporter.Importing
 {
-    public class TextFileBeltaBexMailAddressSource
+    public class TextFileBeltaBexMailAddressSource : IBeltaBexMailAddressSource
     {
         public TextFileBeltaBexMailAddressSource(string filePath)
         {
