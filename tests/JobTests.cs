@@ -17,7 +17,7 @@ namespace EmailAddressImporter.Tests
             return System.IO.Path.Combine(folder, name);
         }
 
-        string CreateSitesMdb(string schema)
+        string RunSql(string sql)
         {
             var sitesMdb = Path("Sites.mdb");
             using (var connection = new SqliteConnection("Data Source=" + sitesMdb))
@@ -25,7 +25,7 @@ namespace EmailAddressImporter.Tests
                 connection.Open();
                 using (var command = connection.CreateCommand())
                 {
-                    command.CommandText = schema;
+                    command.CommandText = sql;
                     command.ExecuteNonQuery();
                 }
             }
@@ -35,7 +35,7 @@ namespace EmailAddressImporter.Tests
 
         string CreateSitesMdb()
         {
-            return CreateSitesMdb(File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "Sites.sql")));
+            return RunSql(File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "Sites.sql")));
         }
 
         List<string> ReadTable(string sitesMdb)
@@ -75,7 +75,7 @@ namespace EmailAddressImporter.Tests
         public void ExportWritesEveryRowToTheCsvFile()
         {
             var sitesMdb = CreateSitesMdb();
-            CreateSitesMdb("INSERT INTO EMAIL_ADDRESSES VALUES ('ann@example.com', 'Ann', 'Lee'), ('bob@example.com', NULL, NULL)");
+            RunSql("INSERT INTO EMAIL_ADDRESSES VALUES ('ann@example.com', 'Ann', 'Lee'), ('bob@example.com', NULL, NULL)");
 
             Assert.Equal(0, Program.Main(new[] { "export", sitesMdb, Path("addresses.csv") }));
 
@@ -105,7 +105,7 @@ namespace EmailAddressImporter.Tests
         [Fact]
         public void ATableWithTheAddressColumnOnlyGetsTheAddressAlone()
         {
-            var sitesMdb = CreateSitesMdb("CREATE TABLE EMAIL_ADDRESSES (ADDRESS TEXT PRIMARY KEY)");
+            var sitesMdb = RunSql("CREATE TABLE EMAIL_ADDRESSES (ADDRESS TEXT PRIMARY KEY)");
             var addresses = new BeltaBexMailAddressCollection();
             addresses.Add(new BeltaBexMailAddress("ann@example.com", "Ann", "Lee"));
 
@@ -127,7 +127,7 @@ namespace EmailAddressImporter.Tests
         [Fact]
         public void AFailedExportQueryLeavesTheCsvFileUnchanged()
         {
-            var sitesMdb = CreateSitesMdb("CREATE TABLE OTHER (ID INTEGER)");
+            var sitesMdb = RunSql("CREATE TABLE OTHER (ID INTEGER)");
             File.WriteAllText(Path("addresses.csv"), "old");
 
             Assert.ThrowsAny<Exception>(() => new EmailAddressExporter(sitesMdb, Path("addresses.csv")).Export());
