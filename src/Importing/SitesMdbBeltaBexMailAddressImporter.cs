@@ -27,7 +27,7 @@ namespace EmailAddressImporter.Importing
             {
                 // Uses its own connection. Three or more columns means address, first name and
                 // last name are inserted in that order; otherwise only the address is inserted.
-                var firstNameLastNameSupporte = IsFirstNameLastNameSupported();
+                var firstNameLastNameSupported = IsFirstNameLastNameSupported();
 
                 connection.Open();
                 foreach (var address in addresses)
@@ -37,7 +37,7 @@ namespace EmailAddressImporter.Importing
                         // OleDb binds ? placeholders by position, not by name, so parameters must
                         // be added in column order.
                         insertCommand.Parameters.AddWithValue("@Address", address.Address);
-                        if (firstNameLastNameSupporte)
+                        if (firstNameLastNameSupported)
                         {
                             commandText = "INSERT INTO [EMAIL_ADDRESSES] VALUES (?, ?, ?);";
                             // Null names are stored as empty strings.
