@@ -6,7 +6,7 @@ namespace EmailAddressImporter.Importing
     /// Keeps insertion order and allows repeated addresses; the database decides what is a
     /// duplicate.
     /// </summary>
-    public class BeltaBexMailAddressCollection :  Collection<EmailAddressImporter.Importing.BeltaBexMailAddress>
+    public class BeltaBexMailAddressCollection : Collection<BeltaBexMailAddress>
     {
     }
 }
