@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Data.Common;
 using System.Text;
 using Microsoft.Data.Sqlite;
+using SQLitePCL;
 
 namespace System.Data.OleDb
 {
@@ -73,8 +74,8 @@ namespace System.Data.OleDb
                 }
                 catch (SqliteException e)
                 {
-                    // SQLITE_CONSTRAINT_PRIMARYKEY and SQLITE_CONSTRAINT_UNIQUE get Access's message.
-                    if (e.SqliteExtendedErrorCode == 1555 || e.SqliteExtendedErrorCode == 2067)
+                    // A PRIMARY KEY or UNIQUE violation gets Access's message.
+                    if (e.SqliteExtendedErrorCode == raw.SQLITE_CONSTRAINT_PRIMARYKEY || e.SqliteExtendedErrorCode == raw.SQLITE_CONSTRAINT_UNIQUE)
                         throw new InvalidOperationException("The changes you requested to the table were not successful because they would create duplicate values: " + e.Message, e);
                     throw;
                 }
